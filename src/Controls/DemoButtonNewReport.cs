@@ -1,0 +1,17 @@
+/*
+ * A Button subclass whose property and constructor regions are empty, so it adds nothing.
+ */
+using System.Windows.Controls;
+using Stimulsoft.Base.Drawing;
+
+namespace Viewer.Controls
+{
+    public class DemoButtonNewReport : Button
+    {
+        #region Properties
+        #endregion
+
+        #region Constructors
+        #endregion
+    }
+}

@@ -1,0 +1,13 @@
+/*
+ * A Button subclass that adds no members, so only its type differs from Button.
+ */
+using System.Windows;
+using System.Windows.Controls;
+using Stimulsoft.Base.Drawing;
+
+namespace Viewer.Controls
+{
+    public class DemoOpenWhiteButton : Button
+    {
+    }
+}
