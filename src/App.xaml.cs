@@ -66,7 +66,7 @@ namespace Viewer
         private Stimulsoft.Base.Design.StiPlatformType GetPlatformSettings()
         {
             Stimulsoft.Base.Design.StiPlatformType defaultType =
-                Stimulsoft.Base.SystemWinApi.GetSystemScaleID() == Stimulsoft.Base.SystemScaleID.ss_100
+                Stimulsoft.Base.SystemWinApi.GetSystemScaleID() == Stimulsoft.Base.SystemScaleID.Scale100
                 ? Stimulsoft.Base.Design.StiPlatformType.Framework
                 : Stimulsoft.Base.Design.StiPlatformType.Mono;
 

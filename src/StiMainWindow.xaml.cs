@@ -23,7 +23,6 @@ using Stimulsoft.Report.Design;
 using Stimulsoft.Report.SaveLoad;
 
 using Viewer.Controls;
-using Stimulsoft.Client.Designer.Native;
 using Microsoft.Win32;
 using Stimulsoft.Base;
 
@@ -1541,9 +1540,20 @@ namespace Viewer
                 e.Handled = true;
                 await this.RefreshViewFilesAsync();
             }
-            else if (e.Key == Key.Escape && presenterDesign.Visibility == Visibility.Visible && !this.itemRecent.IsChecked)
+            else if (e.Key == Key.Escape)
             {
-                e.Handled = true;
+                this.InvokeEscape(e);
+            }
+        }
+        /// <summary>
+        /// Leaves the new-report page for the preview, as the Escape key does; the page's Back
+        /// button calls it with no key event. Nothing happens while the recent list is shown.
+        /// </summary>
+        internal void InvokeEscape(KeyEventArgs e)
+        {
+            if (presenterDesign.Visibility == Visibility.Visible && !this.itemRecent.IsChecked)
+            {
+                if (e != null) e.Handled = true;
                 this.presenterPreview.Visibility = Visibility.Visible;
                 this.presenterDesign.Visibility = Visibility.Collapsed;
                 this.buttonNewReport.Visibility = Visibility.Visible;

@@ -8,7 +8,6 @@
  * removed before the dialog closes with a true result.
  */
 using Stimulsoft.Base.Design;
-using Stimulsoft.Base.Licenses;
 using Stimulsoft.Base.Localization;
 using Stimulsoft.Report.Check;
 using Stimulsoft.Report.Dictionary;

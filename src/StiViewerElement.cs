@@ -8,12 +8,8 @@
  */
 using Stimulsoft.Base.Design;
 using Stimulsoft.Base.Localization;
-using Stimulsoft.Base.Wpf;
-using Stimulsoft.Base.Licenses;
 using Stimulsoft.Report;
 using Stimulsoft.Report.Check;
-using Stimulsoft.Report.Dictionary;
-using Stimulsoft.Report.PropertyGrid;
 using Stimulsoft.Report.Viewer;
 using Stimulsoft.Report.Wpf;
 using System;

@@ -39,7 +39,7 @@ namespace Viewer.Controls
             // The scale is read once per instance, at construction. A button created at 100% keeps
             // NormalWhite.png unless BitmapNormal is set again, while any other scale gives
             // NormalWhite_x2.png.
-            if (SystemWinApi.GetSystemScaleID() != SystemScaleID._100) scale = "_x2";
+            if (SystemWinApi.GetSystemScaleID() != SystemScaleID.Scale100) scale = "_x2";
 
             BitmapNormal = new BitmapImage(new Uri(string.Format("/Stimulsoft.Report.Wpf;component/Themes/Office2013/Close/NormalWhite{0}.png", scale), UriKind.RelativeOrAbsolute));
         }

@@ -2,7 +2,6 @@
  * A Button subclass whose property and constructor regions are empty, so it adds nothing.
  */
 using System.Windows.Controls;
-using Stimulsoft.Base.Drawing;
 
 namespace Viewer.Controls
 {

@@ -3,7 +3,6 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using Stimulsoft.Base.Drawing;
 
 namespace Viewer.Controls
 {

@@ -6,7 +6,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.RightsManagement;
 
 namespace Viewer.Controls
 {

@@ -4,7 +4,6 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using Stimulsoft.Base.Drawing;
 
 namespace Viewer.Controls
 {

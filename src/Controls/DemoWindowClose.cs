@@ -29,7 +29,7 @@ namespace Viewer.Controls
             var scale = string.Empty;
             // At any system scale other than 100%, the file name gains an _x2 suffix, so
             // CloseNO.png becomes CloseNO_x2.png.
-            if (SystemWinApi.GetSystemScaleID() != SystemScaleID._100) scale = "_x2";
+            if (SystemWinApi.GetSystemScaleID() != SystemScaleID.Scale100) scale = "_x2";
 
             sourceNormal = new BitmapImage(new Uri(string.Format("/Viewer;component/Images/WindowButtons/CloseNO{0}.png", scale), UriKind.RelativeOrAbsolute));
             sourceMouseOver = new BitmapImage(new Uri(string.Format("/Viewer;component/Images/WindowButtons/CloseMO{0}.png", scale), UriKind.RelativeOrAbsolute));

@@ -20,7 +20,7 @@ namespace Viewer.Controls
             var scale = string.Empty;
             // Any system scale other than 100% selects the _x2 file, for example Minimize_x2.png
             // instead of Minimize.png.
-            if (SystemWinApi.GetSystemScaleID() != SystemScaleID._100) scale = "_x2";
+            if (SystemWinApi.GetSystemScaleID() != SystemScaleID.Scale100) scale = "_x2";
 
             BitmapNormal = new BitmapImage(new Uri(string.Format("/Viewer;component/Images/WindowButtons/Minimize{0}.png", scale), UriKind.RelativeOrAbsolute));
         }

@@ -20,7 +20,7 @@ namespace Viewer.Controls
             var scale = string.Empty;
             // Any system scale other than 100% selects the _x2 file, for example
             // MinimizeToWindow_x2.png instead of MinimizeToWindow.png.
-            if (SystemWinApi.GetSystemScaleID() != SystemScaleID._100) scale = "_x2";
+            if (SystemWinApi.GetSystemScaleID() != SystemScaleID.Scale100) scale = "_x2";
 
             BitmapNormal = new BitmapImage(new Uri(string.Format("/Viewer;component/Images/WindowButtons/MinimizeToWindow{0}.png", scale), UriKind.RelativeOrAbsolute));
         }

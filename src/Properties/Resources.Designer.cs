@@ -32,5 +32,26 @@ namespace Viewer.Properties {
                 resourceCulture = value;
             }
         }
+        
+        internal static System.Drawing.Icon IcoReportOpen {
+            get {
+                object obj = ResourceManager.GetObject("IcoReportOpen", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Icon IcoReportSave {
+            get {
+                object obj = ResourceManager.GetObject("IcoReportSave", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Icon IcoReportPrint {
+            get {
+                object obj = ResourceManager.GetObject("IcoReportPrint", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
     }
 }
