@@ -140,8 +140,14 @@ namespace Stimulsoft.Controls.Win.DotNetBar
         public SubItemsCollection Items { get; }
         public eDockSide DockSide { get; set; }
         public bool MenuBar { get; set; }
-        public bool Stretch { get; set; }
         public eDotNetBarStyle Style { get; set; }
+
+        /// <summary>A stretched bar fills the width of its dock site.</summary>
+        public bool Stretch
+        {
+            get { return Dock == DockStyle.Fill; }
+            set { Dock = value ? DockStyle.Fill : DockStyle.None; }
+        }
 
         public void BeginInit() { }
         public void EndInit() { }

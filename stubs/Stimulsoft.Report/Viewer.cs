@@ -49,6 +49,9 @@ namespace Stimulsoft.Report.Viewer
         private float zoom = 1;
         private bool dotMatrix;
         private bool editor;
+        private bool showFind;
+        private bool showBookmarks;
+        private bool showThumbs;
         private FormBorderStyle savedBorder;
         private FormWindowState savedState;
         private RectangleF found;
@@ -119,11 +122,11 @@ namespace Stimulsoft.Report.Viewer
         public bool GetPageDesignEnabled => HasPages;
         public bool GetPageSizeEnabled => HasPages;
         public bool GetContextMenuEnabled => HasReport;
-        public bool GetFindChecked => findBar.Visible;
+        public bool GetFindChecked => showFind;
         public bool GetEditorChecked => editor;
         public bool GetDotMatrixChecked => dotMatrix;
-        public bool GetBookmarksChecked => bookmarksPanel.Visible;
-        public bool GetThumbsChecked => thumbsPanel.Visible;
+        public bool GetBookmarksChecked => showBookmarks;
+        public bool GetThumbsChecked => showThumbs;
         public bool GetFullScreenChecked => savedBorder != FormBorderStyle.None && FindForm()?.FormBorderStyle == FormBorderStyle.None;
         public bool GetZoomOnePageChecked => zoomMode == ZoomMode.OnePage;
         public bool GetZoomTwoPagesChecked => zoomMode == ZoomMode.TwoPages;
@@ -240,7 +243,7 @@ namespace Stimulsoft.Report.Viewer
 
         public void InvokeToolFind()
         {
-            findBar.Visible = !findBar.Visible;
+            findBar.Visible = showFind = !showFind;
             found = RectangleF.Empty;
             RefreshPanels();
         }
@@ -291,13 +294,13 @@ namespace Stimulsoft.Report.Viewer
         #region View commands
         public void SwitchBookmarks()
         {
-            bookmarksPanel.Visible = !bookmarksPanel.Visible;
+            bookmarksPanel.Visible = showBookmarks = !showBookmarks;
             RefreshPanels();
         }
 
         public void SwitchThumbnails()
         {
-            thumbsPanel.Visible = !thumbsPanel.Visible;
+            thumbsPanel.Visible = showThumbs = !showThumbs;
             RefreshPanels();
         }
 
@@ -414,7 +417,7 @@ namespace Stimulsoft.Report.Viewer
                 var state = g.Save();
                 g.TranslateTransform(pair.Item2.X + pagesPanel.AutoScrollPosition.X, pair.Item2.Y + pagesPanel.AutoScrollPosition.Y);
                 pair.Item1.Draw(g, zoom, dotMatrix);
-                if (pair.Item1 == Pages[CurrentPage] && findBar.Visible && !found.IsEmpty)
+                if (pair.Item1 == Pages[CurrentPage] && showFind && !found.IsEmpty)
                     g.DrawRectangle(Pens.Red, found.X * zoom, found.Y * zoom, found.Width * zoom, found.Height * zoom);
                 g.Restore(state);
             }
