@@ -86,6 +86,7 @@ namespace Viewer
 
             List<StiWizardService> list = new List<StiWizardService>();
             list.Add(new StiBlankReportWizardService());
+            list.Add(new StiBlankDashboardWizardService());
             int count = 0;
 
             foreach (StiWizardService service in list)
@@ -235,7 +236,9 @@ namespace Viewer
                 this.mainWindow.BlockRunning();
                 
                 StiWizardService wizard = (StiWizardService)((RibbonButton)sender).Tag;
-                this.mainWindow.RunDesigner(StiDesignerType.Wizard, wizard.ServiceType);
+                // The blank dashboard opens the dashboards designer; every other wizard the wizard one.
+                var designerType = wizard.ServiceType == StiDesignerWizardServiceType.BlankDashboard ? StiDesignerType.Dashboards : StiDesignerType.Wizard;
+                this.mainWindow.RunDesigner(designerType, wizard.ServiceType);
             }
             catch (Exception exception)
             {
