@@ -52,6 +52,7 @@ namespace Stimulsoft.Report.Viewer
         private bool showFind;
         private bool showBookmarks;
         private bool showThumbs;
+        private bool fullScreen;
         private FormBorderStyle savedBorder;
         private FormWindowState savedState;
         private RectangleF found;
@@ -127,7 +128,7 @@ namespace Stimulsoft.Report.Viewer
         public bool GetDotMatrixChecked => dotMatrix;
         public bool GetBookmarksChecked => showBookmarks;
         public bool GetThumbsChecked => showThumbs;
-        public bool GetFullScreenChecked => savedBorder != FormBorderStyle.None && FindForm()?.FormBorderStyle == FormBorderStyle.None;
+        public bool GetFullScreenChecked => fullScreen;
         public bool GetZoomOnePageChecked => zoomMode == ZoomMode.OnePage;
         public bool GetZoomTwoPagesChecked => zoomMode == ZoomMode.TwoPages;
         public bool GetZoomPageWidthChecked => zoomMode == ZoomMode.PageWidth;
@@ -322,11 +323,10 @@ namespace Stimulsoft.Report.Viewer
         {
             var form = FindForm();
             if (form == null) return;
-            if (form.FormBorderStyle == FormBorderStyle.None && savedBorder != FormBorderStyle.None)
+            if (fullScreen)
             {
                 form.FormBorderStyle = savedBorder;
                 form.WindowState = savedState;
-                savedBorder = FormBorderStyle.None;
             }
             else
             {
@@ -335,6 +335,7 @@ namespace Stimulsoft.Report.Viewer
                 form.FormBorderStyle = FormBorderStyle.None;
                 form.WindowState = FormWindowState.Maximized;
             }
+            fullScreen = !fullScreen;
             RefreshPanels();
         }
 

@@ -64,8 +64,7 @@ namespace Viewer.Tests
 
         protected static ToolStripMenuItem Item(Form form, string name)
         {
-            return form.Controls.Find(name, true).OfType<ToolStripMenuItem>().FirstOrDefault()
-                ?? AllItems(form).First(i => i.Name == name);
+            return AllItems(form).First(i => i.Name == name);
         }
 
         protected static System.Collections.Generic.IEnumerable<ToolStripMenuItem> AllItems(Form form)
