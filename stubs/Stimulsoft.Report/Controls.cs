@@ -217,16 +217,13 @@ namespace Stimulsoft.Controls.DesktopIntegration.ThumbnailButtons
 {
     public class ThumbButton
     {
+        /// <summary>The icon and tooltip are for the Windows taskbar, which there is none of here.</summary>
         public ThumbButton(int id, Icon icon, string tooltip)
         {
             Id = id;
-            Icon = icon;
-            Tooltip = tooltip;
         }
 
         public int Id { get; }
-        public Icon Icon { get; }
-        public string Tooltip { get; }
         public event EventHandler Clicked;
 
         internal void OnClicked()

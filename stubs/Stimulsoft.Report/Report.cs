@@ -31,7 +31,6 @@ namespace Stimulsoft.Report
         public StiCalculationMode CalculationMode { get; set; }
         public string ReportGuid { get; set; } = Guid.NewGuid().ToString("N");
         public string ReportName { get; set; } = "Report";
-        public string ReportFile { get; set; }
         public Image ReportImage { get; set; }
         public StiReport CompiledReport { get; set; }
         public IStiProgressInformation Progress { get; set; }
@@ -59,7 +58,6 @@ namespace Stimulsoft.Report
         public void Load(string path)
         {
             var root = XElement.Load(path);
-            ReportFile = path;
             ReportName = (string)root.Attribute("name") ?? Path.GetFileNameWithoutExtension(path);
             ReportGuid = (string)root.Attribute("guid") ?? ReportGuid;
             CalculationMode = (StiCalculationMode)Enum.Parse(typeof(StiCalculationMode), (string)root.Attribute("calculationMode") ?? "Interpretation");
