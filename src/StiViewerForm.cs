@@ -494,7 +494,7 @@ namespace Viewer
         {
             try
             {
-                (((ButtonItem)sender).Tag as StiExportService).Export(this.viewer.Report, null, false);
+                (((ButtonItem)sender).Tag as StiExportService).Export(this.viewer.Report, null, true);
             }
             catch (IOException ioe)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -95,16 +96,17 @@ namespace Viewer.Tests
         {
             using (var form = OpenForm("mail"))
             {
-                string told = null;
-                StiDialogs.Answer = d => { told = d as string; return DialogResult.OK; };
+                var shown = new List<object>();
+                StiDialogs.Answer = d => { shown.Add(d); return DialogResult.OK; };
+                Func<string> told = () => ((string)shown.Last()).Substring(((string)shown.Last()).IndexOf(": ", StringComparison.Ordinal) + 2);
                 Item(form, "miSendEMailDocumentFile").PerformClick();
-                var path = told.Substring(told.IndexOf(": ", StringComparison.Ordinal) + 2);
-                Assert.True(File.Exists(path));
+                Assert.True(File.Exists(told()));
 
-                var csv = Path.Combine(Folder, "mail.csv");
-                AnswerFile(csv);
                 SubItem(Item(form, "miSendEMail"), "Data", "CSV File...").PerformClick();
-                Assert.Equal("mail" + Environment.NewLine, File.ReadAllText(csv));
+                Assert.Equal("mail" + Environment.NewLine, File.ReadAllText(told()));
+                SubItem(Item(form, "miSendEMail"), "Image", "PNG Image...").PerformClick();
+                Assert.True(File.Exists(told()));
+                Assert.All(shown, d => Assert.IsType<string>(d));
             }
         }
 
