@@ -315,8 +315,8 @@ namespace Viewer
             StiSettings.Save();
         }
         /// <summary>
-        /// Saves the field as it is when called. The Show more/less handlers call this before
-        /// switching modes, so the value stored is the mode being left.
+        /// Saves the field as it is when called. The Show more/less handlers call this after
+        /// switching modes, so the value stored is the mode chosen.
         /// </summary>
         private void SaveViewMode()
         {
@@ -2096,15 +2096,15 @@ namespace Viewer
         {
             e.Handled = true;
 
-            this.SaveViewMode();
             await this.SetDetailedListViewModeAsync();
+            this.SaveViewMode();
         }
         private async void OnShowLessClick(object sender, RoutedEventArgs e)
         {
             e.Handled = true;
 
-            this.SaveViewMode();
             await this.SetThumbnailsViewModeAsync();
+            this.SaveViewMode();
         }
         /// <summary>
         /// Keeps a single pinned folder header. lockIsPin stops the IsPinChanged events raised
@@ -2299,6 +2299,7 @@ namespace Viewer
                 if (item.IsChecked)
                     this.UpdateCategoryIcon(ref this.imageCategory, "Folder", info);
 
+                this.CurrentInfo = null;
                 this.SetPlaceMode(item);
 
                 StiPlacesHelper.SaveDesignerSettings(this.Data);

@@ -22,8 +22,14 @@ namespace Stimulsoft.Report.Wpf
     {
     }
 
+    /// <summary>Draws its border in the theme's accent brush, so a theme choice shows at once.</summary>
     public class CloudRibbonWindow : StiWindow
     {
+        public CloudRibbonWindow()
+        {
+            BorderThickness = new Thickness(0, 4, 0, 0);
+            SetResourceReference(BorderBrushProperty, "StiAccentBrush");
+        }
     }
 
     public class CloudRibbonWindowBorder : ContentControl
@@ -98,6 +104,7 @@ namespace Stimulsoft.Report.Wpf
             popup.Child = new Border { Background = Brushes.White, BorderBrush = Brushes.Gray, BorderThickness = new Thickness(1) };
             popup.Closed += (s, e) => IsChecked = false;
             Checked += (s, e) => { popup.IsOpen = true; Opened?.Invoke(this, new RoutedEventArgs()); };
+            Unchecked += (s, e) => popup.IsOpen = false;
         }
 
         public event RoutedEventHandler Opened;
