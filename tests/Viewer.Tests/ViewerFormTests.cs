@@ -98,7 +98,11 @@ namespace Viewer.Tests
             {
                 var shown = new List<object>();
                 StiDialogs.Answer = d => { shown.Add(d); return DialogResult.OK; };
-                Func<string> told = () => ((string)shown.Last()).Substring(((string)shown.Last()).IndexOf(": ", StringComparison.Ordinal) + 2);
+                Func<string> told = () =>
+                {
+                    var message = (string)shown.Last();
+                    return message.Substring(message.IndexOf(": ", StringComparison.Ordinal) + 2);
+                };
                 Item(form, "miSendEMailDocumentFile").PerformClick();
                 Assert.True(File.Exists(told()));
 
