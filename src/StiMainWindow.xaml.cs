@@ -171,7 +171,8 @@ namespace Viewer
             this.labelEditReport.Text = StiLocalization.Get("MainMenu", "menuEditEdit");
             this.labelAddAPlace.Text = StiLocalization.Get("Cloud", "AddAPlace");
             this.labelRecent.Text = StiLocalization.Get("FormDatabaseEdit", "RecentConnections");
-            this.labelCategory.Text = StiLocalization.Get("FormDatabaseEdit", "RecentConnections");
+            if (this.itemRecent == null || this.itemRecent.IsChecked)
+                this.labelCategory.Text = StiLocalization.Get("FormDatabaseEdit", "RecentConnections");
             this.ciEditReport.Header = StiLocalization.Get("MainMenu", "menuEditEdit");
             panelAppOptions.PlatformsText = StiLocalization.Get("Cloud", "Platforms");
             panelAppOptions.ThemesText = StiLocalization.Get("Wizards", "Themes");

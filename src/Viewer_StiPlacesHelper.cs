@@ -133,12 +133,14 @@ namespace Viewer
                         list.Add(newObj);
                     }
                     catch { }
-
-                    try
+                    finally
                     {
-                        File.Delete(filePath);
+                        try
+                        {
+                            File.Delete(filePath);
+                        }
+                        catch { }
                     }
-                    catch { }
                 }
             }
 

@@ -82,7 +82,7 @@ namespace Viewer.Tests
             Assert.Null(data.Categories[0].FavoriteFolder);
             Assert.Equal(beside, Path.GetFullPath(data.Categories[1].Path));
             Assert.Equal(data.Categories[1].Path, data.CurrentFolder);
-            Assert.False(File.Exists(files[0]) || File.Exists(files[1]));
+            Assert.DoesNotContain(files, File.Exists);
             Assert.Equal(2, StiPlacesHelper.LoadDesignerSettings().Categories.Count);
         }
 
