@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Diagnostics;
 using Stimulsoft.Report;
@@ -35,7 +36,7 @@ namespace Viewer
             string designerPath = StiDesignerAppStatus.GetDesignerPath(GetPlatformSettings(), false);
             if (!File.Exists(designerPath)) return false;
 
-            Process.Start(designerPath, string.Join(" ", e.Args));
+            Process.Start(designerPath, string.Join(" ", e.Args.Select(arg => arg.Contains(" ") ? string.Format("\"{0}\"", arg) : arg)));
             Shutdown();
             return true;
         }

@@ -23,8 +23,11 @@ namespace Viewer
 
 		    // Handles the background worker’s RunWorkerCompleted event 
 			// to determine when the background operation has completed.
-		    RunWorkerCompletedEventHandler d = (sender, args) =>
+		    RunWorkerCompletedEventHandler d = null;
+		    d = (sender, args) =>
 		    {
+			    // Unsubscribes at once, so a later run on the same worker does not run this one.
+			    backgroundWorker.RunWorkerCompleted -= d;
 			    // Cancellation wins over an error, and an error wins over a result, so only one
 			    // outcome reaches the task.
 			    if (args.Cancelled)

@@ -91,11 +91,13 @@ namespace Viewer
 
                 if (File.Exists(path))
                 {
-                    var process = Process.Start(path, arg);
-                    // Waits at most 500 ms for the new process to become idle before bringing it
-                    // to the front.
-                    process.WaitForInputIdle(500);
-                    StiWindowProcessHelper.BringProcessToFront(process);
+                    using (var process = Process.Start(path, arg))
+                    {
+                        // Waits at most 500 ms for the new process to become idle before bringing
+                        // it to the front.
+                        process.WaitForInputIdle(500);
+                        StiWindowProcessHelper.BringProcessToFront(process);
+                    }
 
                     if (AllowCloseApplication(mode))
                         CloseApplication();

@@ -277,13 +277,14 @@ namespace Viewer
                     {
                         try
                         {
-                            this.folderIcon = File.ReadAllBytes(path);
+                            byte[] fileBytes = File.ReadAllBytes(path);
 
                             BitmapImage image = new BitmapImage();
                             image.BeginInit();
-                            image.StreamSource = new MemoryStream(this.folderIcon);
+                            image.StreamSource = new MemoryStream(fileBytes);
                             image.EndInit();
                             this.pictureBox.Source = image;
+                            this.folderIcon = fileBytes;
                             this.textBlockDropImageFileHere.Visibility = Visibility.Collapsed;
                             this.buttonRemoveImage.IsEnabled = true;
                         }

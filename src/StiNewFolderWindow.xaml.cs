@@ -225,12 +225,13 @@ namespace Viewer
                     {
                         try
                         {
-                            this.folderIcon = File.ReadAllBytes(iconPath);
+                            var file = File.ReadAllBytes(iconPath);
                             var bi = new BitmapImage();
                             bi.BeginInit();
-                            bi.StreamSource = new MemoryStream(this.folderIcon);
+                            bi.StreamSource = new MemoryStream(file);
                             bi.EndInit();
                             this.pictureBox.Source = bi;
+                            this.folderIcon = file;
                             this.textBlockDropImageFileHere.Visibility = Visibility.Hidden;
                         }
                         catch

@@ -94,11 +94,11 @@ namespace Viewer
             // The dashboard tab is emptied on every call, including one with a null file.
             this.tabItemViewerDashboard.Content = null;
 
+            if (this.isReportRenderingNow)
+                return;
+
             try
             {
-                if (this.isReportRenderingNow)
-                    return;
-
                 this.isReportRenderingNow = true;
 
                 StiOptions.Engine.AllowProgressExternalAccess = true;
@@ -204,8 +204,8 @@ namespace Viewer
             }
             finally
             {
-                // Runs on every exit, including the early returns, so the flag is cleared and the
-                // progress control removed.
+                // Runs on every exit past the busy check, including the early return after failed
+                // checks, so the flag is cleared and the progress control removed.
                 this.isReportRenderingNow = false;
                 this.progressContainer.Children.Clear();
             }

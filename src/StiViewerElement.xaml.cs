@@ -80,13 +80,14 @@ namespace Viewer
             // them.
             this.checkHelper = null;
             this.tabItemViewerDashboard.Content = null;
+            // Blocks a second render from starting while one is in progress. It stands before the
+            // try, so the running render keeps its flag and progress overlay; past it, the finally
+            // block clears both on every exit path.
+            if (this.isReportRenderingNow)
+                return;
+
             try
             {
-                // Blocks a second render from starting while one is in progress. The finally block
-                // clears the flag and the progress overlay on every exit path.
-                if (this.isReportRenderingNow)
-                    return;
-
                 this.isReportRenderingNow = true;
                 // Lets the progress control placed below receive updates from the engine during
                 // rendering.

@@ -220,7 +220,7 @@ namespace Viewer
                 string description;
                 string code;
 
-                StiLocalization.GetParam(localizationFile, out language, out description, out code);
+                StiLocalization.GetParam(localizationFile, out language, out description, out code, StiOptions.Localization.GetDirectory());
                 if (language != null && language != "")
                 {
                     // Localization is set before UpdateLocalization, so Localize reads captions in
