@@ -99,12 +99,12 @@ namespace Viewer
         /// </summary>
         private static List<StiCategoryInfo> GetTempPlaces()
         {
-            var listAssm = GetTempPlaces(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
-            var dlistExe = GetTempPlaces(Path.GetDirectoryName(GetDesignerSettingsPath()));
+            var programPlaces = GetTempPlaces(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
+            var settingsPlaces = GetTempPlaces(Path.GetDirectoryName(GetDesignerSettingsPath()));
 
-            listAssm.AddRange(dlistExe);
+            programPlaces.AddRange(settingsPlaces);
 
-            return listAssm;
+            return programPlaces;
         }
 
         /// <summary>
@@ -122,15 +122,15 @@ namespace Viewer
                 {
                     try
                     {
-                        var newObj = JsonConvert.DeserializeObject<StiCategoryInfo>(File.ReadAllText(filePath));
+                        var place = JsonConvert.DeserializeObject<StiCategoryInfo>(File.ReadAllText(filePath));
                         // Places without a name or whose folder does not exist are dropped.
-                        if (string.IsNullOrWhiteSpace(newObj.Name)) continue;
+                        if (string.IsNullOrWhiteSpace(place.Name)) continue;
 
-                        var realPath = GetRealPlacePath(newObj.Path, dir);
+                        var realPath = GetRealPlacePath(place.Path, dir);
                         if (!Directory.Exists(realPath)) continue;
 
-                        newObj.Path = realPath;
-                        list.Add(newObj);
+                        place.Path = realPath;
+                        list.Add(place);
                     }
                     catch { }
                     finally
