@@ -383,49 +383,49 @@ namespace Viewer
         /// <summary>
         /// Same scale rule as above, applied to an existing Image with an explicit size.
         /// </summary>
-        public static void SetScaleBitmapImage(string path, ref Image image, int width, int height)
+        public static void SetScaleBitmapImage(string name, ref Image image, int width, int height)
         {
-            string path2 = null;
+            string path = null;
             var stretch = Stretch.Uniform;
             if (SystemWinApi.GetSystemScaleID() == SystemScaleID.Scale100)
             {
-                path2 = string.Format("/Viewer;component/Images/{0}.png", path);
+                path = string.Format("/Viewer;component/Images/{0}.png", name);
                 stretch = Stretch.None;
             }
             else
             {
-                path2 = string.Format("/Viewer;component/Images/{0}_x2.png", path);
+                path = string.Format("/Viewer;component/Images/{0}_x2.png", name);
                 stretch = Stretch.Uniform;
             }
 
             image.Width = width;
             image.Height = height;
             image.Stretch = stretch;
-            image.Source = new BitmapImage(new Uri(path2, UriKind.RelativeOrAbsolute));
+            image.Source = new BitmapImage(new Uri(path, UriKind.RelativeOrAbsolute));
             image.IsHitTestVisible = false;
         }
         /// <summary>
         /// Same scale rule, with a fixed 18x18 size used for list row icons.
         /// </summary>
-        public static void SetScaleBitmapImage(string path, ref Image image)
+        public static void SetScaleBitmapImage(string name, ref Image image)
         {
-            string path2 = null;
+            string path = null;
             var stretch = Stretch.None;
             if (SystemWinApi.GetSystemScaleID() == SystemScaleID.Scale100)
             {
-                path2 = string.Format("/Viewer;component/Images/{0}.png", path);
+                path = string.Format("/Viewer;component/Images/{0}.png", name);
                 stretch = Stretch.None;
             }
             else
             {
-                path2 = string.Format("/Viewer;component/Images/{0}_x2.png", path);
+                path = string.Format("/Viewer;component/Images/{0}_x2.png", name);
                 stretch = Stretch.Uniform;
             }
 
             image.Width = 18;
             image.Height = 18;
             image.Stretch = stretch;
-            image.Source = new BitmapImage(new Uri(path2, UriKind.RelativeOrAbsolute));
+            image.Source = new BitmapImage(new Uri(path, UriKind.RelativeOrAbsolute));
             image.IsHitTestVisible = false;
         }
         /// <summary>
@@ -675,18 +675,18 @@ namespace Viewer
             {
                 var dirs = this.GetReportDirectories(dir);
 
-                foreach (var dir1 in dirs)
+                foreach (var subDir in dirs)
                 {
                     // Per-folder try block, so an unreadable subfolder is skipped and the
                     // remaining folders are still listed.
                     try
                     {
-                        var files = ReportFilesFilter.SelectMany(x => dir1.GetFiles(x)).ToArray();
+                        var files = ReportFilesFilter.SelectMany(x => subDir.GetFiles(x)).ToArray();
                         if (files.Length > 0)
                         {
-                            var reportsItem = new DemoReportsListBoxItem2 { Content = this.GetNameWithoutIndex(dir1.Name), Tag = dir1.Name };
+                            var reportsItem = new DemoReportsListBoxItem2 { Content = this.GetNameWithoutIndex(subDir.Name), Tag = subDir.Name };
 
-                            if (CurrentInfo.FavoriteFolder != null && CurrentInfo.FavoriteFolder.ToLowerInvariant() == dir1.Name.ToLowerInvariant())
+                            if (CurrentInfo.FavoriteFolder != null && CurrentInfo.FavoriteFolder.ToLowerInvariant() == subDir.Name.ToLowerInvariant())
                             {
                                 reportsItem.IsPin = true;
                             }
@@ -801,7 +801,7 @@ namespace Viewer
             imageSource.BeginInit();
             imageSource.StreamSource = new MemoryStream(thumbnail.Image);
             imageSource.EndInit();
-            var image = new Image { Source = imageSource, Stretch = Stretch.Uniform, Width = 114, Height = 114 };
+            var image = new Image { Source = imageSource, Stretch = Stretch.Uniform, Width = StiThumbnailHelper.DefaultImageSize, Height = StiThumbnailHelper.DefaultImageSize };
             var label = new TextBlock { TextAlignment = TextAlignment.Center, Margin = new Thickness(0, 2, 0, 0), Text = thumbnail.Name, TextWrapping = TextWrapping.WrapWithOverflow };
             var sp = new StackPanel { IsHitTestVisible = false };
             sp.Children.Add(image);
@@ -1017,19 +1017,19 @@ namespace Viewer
         {
             if (listBoxGroupReports.Visibility == Visibility.Visible && listBoxGroupReports.Opacity == 1)
             {
-                var dlbi1 = listBoxGroupReports.SelectedItem as DemoReportsListBoxItem1;
-                if (dlbi1 != null && dlbi1.Tag is FileInfo)
+                var fileItem = listBoxGroupReports.SelectedItem as DemoReportsListBoxItem1;
+                if (fileItem != null && fileItem.Tag is FileInfo)
                 {
-                    this.RunDesigner(((FileInfo)dlbi1.Tag).FullName, StiDesignerRunMode.Edit, StiDesignerType.MRT);
+                    this.RunDesigner(((FileInfo)fileItem.Tag).FullName, StiDesignerRunMode.Edit, StiDesignerType.MRT);
                     return;
                 }
             }
             else
             {
-                var dlbi = listBoxReports.SelectedItem as DemoReportsListBoxItem;
-                if (dlbi != null && dlbi.Tag is StiThumbnailReport)
+                var thumbnailItem = listBoxReports.SelectedItem as DemoReportsListBoxItem;
+                if (thumbnailItem != null && thumbnailItem.Tag is StiThumbnailReport)
                 {
-                    this.RunDesigner(((StiThumbnailReport)dlbi.Tag).Path, StiDesignerRunMode.Edit, StiDesignerType.MRT);
+                    this.RunDesigner(((StiThumbnailReport)thumbnailItem.Tag).Path, StiDesignerRunMode.Edit, StiDesignerType.MRT);
                     return; 
                 }
             }
@@ -1186,12 +1186,12 @@ namespace Viewer
                 var dirs = GetReportDirectories(dir);
                 for (int i = 0; i < dirs.Length; i++)
                 {
-                    var dir1 = dirs[i];
+                    var subDir = dirs[i];
                     try
                     {
-                        if (ReportFilesFilter.SelectMany(x => dir1.GetFiles(x)).ToArray().Length > 0)
+                        if (ReportFilesFilter.SelectMany(x => subDir.GetFiles(x)).ToArray().Length > 0)
                         {
-                            return dir1.Name;
+                            return subDir.Name;
                         }
                     }
                     catch
@@ -1904,14 +1904,14 @@ namespace Viewer
             bool isEditReportEnabled = false;
             if (listBoxGroupReports.Visibility == Visibility.Visible && listBoxGroupReports.Opacity == 1)
             {
-                var dlbi1 = listBoxGroupReports.SelectedItem as DemoReportsListBoxItem1;
-                if (dlbi1 != null && dlbi1.Tag is FileInfo)
+                var fileItem = listBoxGroupReports.SelectedItem as DemoReportsListBoxItem1;
+                if (fileItem != null && fileItem.Tag is FileInfo)
                     isEditReportEnabled = true;
             }
             else
             {
-                var dlbi = listBoxReports.SelectedItem as DemoReportsListBoxItem;
-                if (dlbi != null && dlbi.Tag is StiThumbnailReport)
+                var thumbnailItem = listBoxReports.SelectedItem as DemoReportsListBoxItem;
+                if (thumbnailItem != null && thumbnailItem.Tag is StiThumbnailReport)
                     isEditReportEnabled = true;
             }
             ciEditReport.IsEnabled = isEditReportEnabled;
@@ -2465,9 +2465,9 @@ namespace Viewer
                         }
                     }
 
-                    foreach (var item2 in list.OrderBy(x => x.Name))
+                    foreach (var languageItem in list.OrderBy(x => x.Name))
                     {
-                        biSelectLanguageContent.Children.Add(item2);
+                        biSelectLanguageContent.Children.Add(languageItem);
                     }                    
                 }
             }

@@ -266,23 +266,23 @@ namespace Viewer
 
                 // The file is written to LocalApplicationData\Temp\Stimulsoft\<ServiceName>.mrt,
                 // so running the same template again overwrites the previous file.
-                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Temp\Stimulsoft");
-                string path2 = Path.Combine(path, $"{wizard.ServiceName}.mrt");
+                string designerTempFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Temp\Stimulsoft");
+                string path = Path.Combine(designerTempFolder, $"{wizard.ServiceName}.mrt");
                 
                 // Errors from creating the folder or deleting the old file are ignored here; a
                 // failing Save below still reaches the outer catch and is shown.
                 try
                 {
-                    if (!Directory.Exists(path))
-                        Directory.CreateDirectory(path);
+                    if (!Directory.Exists(designerTempFolder))
+                        Directory.CreateDirectory(designerTempFolder);
 
-                    if (File.Exists(path2))
-                        File.Delete(path2);
+                    if (File.Exists(path))
+                        File.Delete(path);
                 }
                 catch { }
 
-                report.Save(path2);
-                this.mainWindow.RunTemplateInDesigner(path2);
+                report.Save(path);
+                this.mainWindow.RunTemplateInDesigner(path);
             }
             catch (Exception exception)
             {
