@@ -207,7 +207,7 @@ namespace Viewer
             // The folder must already exist; nothing is created for it.
             if (string.IsNullOrEmpty(this.tbFolder.Text) || !Directory.Exists(this.tbFolder.Text))
             {
-                this.errorMessagePath.Text = string.Format("The path is not correct");
+                this.errorMessagePath.Text = "The path is not correct";
                 this.errorMessagePath.Visibility = Visibility.Visible;
                 this.tbFolder.Focus();
                 return;

@@ -167,7 +167,7 @@ namespace Viewer
             // The folder must already exist; nothing here creates it.
             if (string.IsNullOrEmpty(this.tbFolder.Text) || !Directory.Exists(this.tbFolder.Text))
             {
-                this.errorMessagePath.Text = string.Format("The path is not correct");
+                this.errorMessagePath.Text = "The path is not correct";
                 this.errorMessagePath.Visibility = Visibility.Visible;
                 this.tbFolder.Focus();
                 return;

@@ -384,14 +384,14 @@ namespace Viewer
 
                     // Ids 101 to 103 tell the three buttons apart within one manager.
                     var btn1 = thumbButtonManager.CreateThumbButton(101, Properties.Resources.IcoReportOpen, "Open Report");
-                    btn1.Clicked += (e, r) => { viewer.InvokeClickOpenButton(); };
+                    btn1.Clicked += (sender, args) => { viewer.InvokeClickOpenButton(); };
 
                     var btn2 = thumbButtonManager.CreateThumbButton(102, Properties.Resources.IcoReportSave, "Save Report");
                     // Save and Print do nothing while no report is loaded. Open has no such check.
-                    btn2.Clicked += (e, s) => { if (viewer.Report != null)viewer.InvokeClickSaveButton(); };
+                    btn2.Clicked += (sender, args) => { if (viewer.Report != null)viewer.InvokeClickSaveButton(); };
 
                     var btn3 = thumbButtonManager.CreateThumbButton(103, Properties.Resources.IcoReportPrint, "Print Report");
-                    btn3.Clicked += (e, t) => { if (viewer.Report != null)viewer.InvokeClickPrintButton(); };
+                    btn3.Clicked += (sender, args) => { if (viewer.Report != null)viewer.InvokeClickPrintButton(); };
 
                     thumbButtonManager.AddThumbButtons(btn1, btn2, btn3);
                 }
@@ -454,7 +454,7 @@ namespace Viewer
         {
             var item = sender as ButtonItem;
             SetLocalization(item.Tag as string);
-            (sender as ButtonItem).Checked = true;
+            item.Checked = true;
 
             Localize();
         }

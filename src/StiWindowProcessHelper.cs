@@ -1,6 +1,6 @@
+using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
-using IntPtr = System.IntPtr;
 
 namespace Viewer
 {

@@ -13,7 +13,7 @@ namespace Viewer.Controls
 {
     public class DemoWindowClose : CloudRibbonWindowButtonBase
     {
-        #region FlieldsLoadIcons
+        #region Fields
         /// <summary>
         /// These fields are static, so every instance overwrites the same three fields on each
         /// LoadIcons call.
